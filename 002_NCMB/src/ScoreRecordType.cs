@@ -1,0 +1,12 @@
+/// <summary>
+/// Record categories for score, combo, shots, evades, and misses.
+/// </summary>
+public enum ScoreRecordType {
+    ScoreRecord,
+    ComboRecord,
+    ShotRecord,
+    EvadeRecord,
+    MissShotRecord,
+    MissEvadeRecord,
+    MissRecord,
+}

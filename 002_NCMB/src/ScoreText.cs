@@ -1,0 +1,72 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+public class ScoreText : FormattedText<Text>
+{
+    [SerializeField]
+    protected ScoreType type;
+
+    protected TextMeshProUGUI text2;
+
+    protected override void Start()
+    {
+        base.Start();
+
+        text2 = GetComponent<TextMeshProUGUI>();
+        if (text2 != null)
+        {
+            defaultString = getText();
+        }
+
+        BaseManager<ScoreManager>.Instance.SetUpdateListener(type, (float value, bool changeValue) => {
+            if (type == ScoreType.Time)
+            {
+                var limit = BaseManager<GameModeManager>.Instance.GetTimeLimit();
+                if (limit == float.PositiveInfinity)
+                {
+                    SetText("∞");
+                }
+                else
+                {
+                    SetText(limit - value);
+                }
+            }
+            else
+            {
+                SetText(value);
+            }
+        });
+
+        BaseManager<ScoreManager>.Instance.UpdateValue(type);
+    }
+
+    protected override string getText()
+    {
+        if (text2 != null)
+        {
+            return text2.text;
+        }
+        else if (text != null)
+        {
+            return text.text;
+        }
+        return string.Empty;
+    }
+
+    protected override void setText(string text)
+    {
+        if (text2 != null)
+        {
+            text2.text = text;
+        }
+        else if (this.text != null)
+        {
+            this.text.text = text;
+        }
+        else
+        {
+
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+using static BaseFade;
+
+/// <summary>
+/// UIを消したり出したりする
+/// </summary>
+public class UIFade : BaseFade {
+
+	private CanvasGroup canvasGroup;
+	private void Awake()
+	{
+		canvasGroup = gameObject.GetComponent<CanvasGroup> ();
+		if (canvasGroup == null) {
+			canvasGroup = gameObject.AddComponent<CanvasGroup> ();
+		}
+	}
+
+
+	protected override void SetAlpha(float alpha)
+	{
+		canvasGroup.alpha = alpha;
+	}
+
+	static public void Fade(GameObject gameObject, bool v, Callback onComplete)
+	{
+		StartFade<UIFade> (gameObject, v, DefaultDuration, onComplete);
+	}
+
+	static public void Fade(GameObject gameObject, bool v, float duration, Callback onComplete)
+	{
+		StartFade<UIFade> (gameObject, v, duration, onComplete);
+	}
+
+	static public void Cancel(GameObject gameObject)
+	{
+		BaseFade.Cancel<UIFade> (gameObject);
+	}
+}
