@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-public interface IProbItem
-{
-    int GetProb();
-}
-
 /// <summary>
 /// 確率でガチャを引く
 /// </summary>

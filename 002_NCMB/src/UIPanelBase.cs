@@ -3,16 +3,6 @@ using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine;
 
-public interface IUIPanel
-{
-    bool IsActive();
-    void SetActive(bool active);
-    IEnumerator FadeOut();
-    IEnumerator FadeIn();
-    bool IsName(string name);
-    void SetInteractable(bool interactable);
-}
-
 /// <summary>
 /// インスペクタから使うイベント
 /// </summary>
