@@ -17,10 +17,12 @@ static class Play
     }
 
     /// <summary>Runs the commands in order and returns what the last one said.</summary>
-    public static string Do(params string[] commands) => commands.Select(Host.Do).LastOrDefault();
-
-    /// <summary>From the title: opens the game page and starts a round, ready for taps.</summary>
-    public static void StartRound() => Do("click StartButton", "wait 1", "click PlayButton", "wait 1.5");
+    public static string Do(params string[] commands)
+    {
+        string said = null;
+        foreach (var command in commands) said = Host.Do(command);
+        return said;
+    }
 
     public static GameObject Find(string name) =>
         Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).FirstOrDefault(o => o.name == name);
