@@ -9,7 +9,6 @@ namespace UnityEngine
 
     public class SpriteRenderer : Component
     {
-        public Sprite sprite;
         public Color color = new Color(1, 1, 1, 1);
     }
 
