@@ -132,7 +132,7 @@ public static class Scenes
         var go = page.gameObject;
         var list = Obj(go, "CharacterList");
         var template = Hidden(go, "CharacterTemplate");
-        Add<Toggle>(template);
+        Add<Toggle>(template, "group", Add<ToggleGroup>(list));
         Add<SEButton>(template, "se", SE.Click);
         Add<SelectCharacterButton>(template, "ImageOn", Add<Image>(Obj(template, "ImageOn")), "ImageOff", Add<Image>(Obj(template, "ImageOff")));
         var select = Add<SelectPage>(go, "CharacterListRoot", list, "Template", template);
@@ -162,13 +162,15 @@ public static class Scenes
     static void AdsAndNCMB()
     {
         var root = Root("AdsAndNCMB");
-        Add<GoodAdInitial>(Obj(root, "GoodAdInitial"));
+        var initial = Add<GoodAdInitial>(Obj(root, "GoodAdInitial"));
         var sample = Obj(root, "GoodAdDefault");
         Button(sample, Add<GoodAdDefault>(sample).ButtonPush);
         sample = Obj(root, "GoodAdFullscreen");
         Button(sample, Add<GoodAdFullscreen>(sample).ButtonPush);
         sample = Obj(root, "GoodAdMovie");
         Button(sample, Add<GoodAdMovie>(sample).ButtonPush);
+        Button(Obj(root, "ShowBannerButton"), initial.showBanner);
+        Button(Obj(root, "HideBannerButton"), initial.hideBanner);
         root.SetActive(true);
     }
 

@@ -132,7 +132,9 @@ public class MenuTests
         Assert.Equal(new[] { "Chara1CardOn", "Chara3CardOn" }, Listed());
         Assert.Equal(new[] { true, false }, Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Toggle>()).Select(t => t.isOn));
 
-        Do("click CharacterTemplate(Clone) 2", "click BackButton", "wait 1");
+        Do("click CharacterTemplate(Clone) 2", "click CharacterTemplate(Clone) 2");
+        Assert.Equal(new[] { false, true }, Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Toggle>()).Select(t => t.isOn));
+        Do("click BackButton", "wait 1");
         Assert.Equal(("Chara3", "Chara3CardOn"), (Sprite("CharaImage"), Sprite("CardImage")));
         Do("click StartButton", "wait 1");
         Assert.Equal("Chara3", Sprite("Character"));
@@ -226,9 +228,7 @@ public class MenuTests
         Do("pause", "resume");
         Assert.Equal(2, Java("showGoodAd"));
 
-        var initial = Play.Find("GoodAdInitial").GetComponent<GoodAdInitial>();
-        initial.hideBanner();
-        initial.showBanner();
+        Do("click HideBannerButton", "click ShowBannerButton");
         Assert.Equal(new[] { "[ad] banner 0 shown", "[ad] banner 0 hidden", "[ad] banner 0 shown" }, All("[ad] banner"));
 
         Play.Start(RuntimePlatform.IPhonePlayer);
@@ -260,6 +260,12 @@ public class MenuTests
         Assert.Equal((0.5f, 0), ((float)Math.Round(group.alpha, 1), done));
         Engine.Run(0.3f);
         Assert.Equal((1f, 1), (group.alpha, done));
+        bool cancelled = false;
+        UIFade.Fade(ui, true, 5f, () => cancelled = true);
+        Engine.Run(0.1f);
+        UIFade.Cancel(ui);
+        Engine.Run(0.05f);
+        Assert.Equal((1f, true), (group.alpha, cancelled));
 
         GameObject sprites = new GameObject("sprites"), child = new GameObject("child");
         child.transform.SetParent(sprites.transform);

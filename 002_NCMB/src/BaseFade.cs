@@ -88,6 +88,7 @@ public abstract class BaseFade : MonoBehaviour
 	public void Cancel()
 	{
 		alpha = to;
+		currentTime = Duration;
 	}
 
 	protected abstract void SetAlpha( float alpha );

@@ -1,6 +1,8 @@
-// Stand-in for the Unity engine's UI components (UnityEngine.UI): Text, Image, Button and Toggle
-// are MonoBehaviours, as in the engine. A click is onClick.Invoke(); a new isOn invokes
-// onValueChanged. Nothing is drawn: the player prints them.
+// Stand-in for the Unity engine's UI components (UnityEngine.UI): Text, Image, Button, Toggle and
+// ToggleGroup are MonoBehaviours, as in the engine. A click is onClick.Invoke(); a new isOn invokes
+// onValueChanged; a toggle turned on turns the other active toggles of its group off. Nothing is
+// drawn: the player prints them.
+using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -33,7 +35,9 @@ namespace UnityEngine.UI
     public class Toggle : Selectable
     {
         [SerializeField]
-        bool m_IsOn;
+        internal bool m_IsOn;
+
+        public ToggleGroup group;
 
         public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
 
@@ -42,9 +46,24 @@ namespace UnityEngine.UI
             get => m_IsOn;
             set
             {
-                if (m_IsOn == value) return;
+                if (m_IsOn == value || (!value && group != null && !group.allowSwitchOff)) return;
                 m_IsOn = value;
+                if (value && group != null) group.TurnOthersOff(this);
                 onValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    public class ToggleGroup : MonoBehaviour
+    {
+        public bool allowSwitchOff;
+
+        internal void TurnOthersOff(Toggle on)
+        {
+            foreach (var toggle in Engine.Components().OfType<Toggle>().Where(t => t.group == this && t != on && t.m_IsOn && t.gameObject.activeInHierarchy).ToArray())
+            {
+                toggle.m_IsOn = false;
+                toggle.onValueChanged.Invoke(false);
             }
         }
     }
