@@ -314,6 +314,7 @@ public class MenuTests
         new UIAnime { target = loop, anime = clip }.AnimeLoop(2f);
         var legacy = loop.GetComponent<Animation>();
         Assert.True(loop.activeSelf && legacy.isPlaying && legacy.clip.legacy && legacy.clip.wrapMode == WrapMode.Loop && !clip.legacy);
+        Assert.Equal(2f, legacy.Cast<AnimationState>().Single().speed);
     }
 
     [Fact]
@@ -333,6 +334,11 @@ public class MenuTests
         Assert.Equal(new[] { "skip" }, fired);
         Engine.Run(0.2f);
         Assert.Equal(new[] { "skip", "set" }, fired); // and never "cancel"
+        Timeout.SetTimeout(cancel, 0.1f, () => { fired.Add("first"); Timeout.SetTimeout(cancel, 0.1f, () => fired.Add("chained")); });
+        Engine.Run(0.15f);
+        Timeout.Cancel(cancel); // cancels the timeout that the first one's callback set
+        Engine.Run(0.2f);
+        Assert.Equal(new[] { "skip", "set", "first" }, fired);
 
         var log = new List<string>();
         IEnumerator Step(string name, int frames)

@@ -121,7 +121,9 @@ public class RoundTests
         Assert.True(score > 0);
         Wait(29 - Value(ScoreType.Time)); // a second before the time's up (a Rock gives 2 s more)
         Assert.False(Play.Shown("TimeupAnime"));
-        Play.Do("wait 1.5");
+        Play.Do("wait 0.9");
+        Assert.StartsWith("clicked", Play.Do(Miss)); // its reaction ends after the time-up
+        Play.Do("wait 0.6");
         Assert.True(Play.Shown("TimeupAnime"));
         Assert.False(Play.Shown("ResultPopup"));
         Assert.Equal("can't click ShotButton: not interactable", Play.Do("click ShotButton"));

@@ -28,6 +28,10 @@ public partial class GameModeManager : BaseManager<GameModeManager> {
 		isGameOver = false;
 	}
 
+	public bool IsGameOver(){
+		return isGameOver;
+	}
+
 	protected bool IsGameOver( ScoreType type, float value ){
 
 		foreach( var gameover in GameOverCondistions ){

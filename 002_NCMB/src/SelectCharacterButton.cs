@@ -62,13 +62,14 @@ public class SelectCharacterButton : MonoBehaviour {
 
     public void Select()
     {
+        SetSilentSelect(true);
         toggle.Select();
     }
 
     public void SetSilentSelect(bool select)
     {
         toggle.interactable = false;
-        toggle.isOn = select;
+        toggle.SetIsOnWithoutNotify(select);
         toggle.interactable = true;
     }
     

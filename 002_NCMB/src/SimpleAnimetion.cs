@@ -128,11 +128,11 @@ public class SimpleAnimetion {
 		var anime = getAnimation(obj);
 
 		anime.playAutomatically = false;
+		anime.AddClip( clip, clip.name );
 		foreach( AnimationState state in anime ){
 			state.speed = speed;
 		}
 
-		anime.AddClip( clip, clip.name );
 		anime.clip = clip;
 		anime.Play();
 	}
@@ -145,6 +145,9 @@ public class SimpleAnimetion {
 		yield return null;
 		yield return null;
 		animator.Stop();
+		if( OnComplete != null ){
+			OnComplete();
+		}
 		anim.Destroy();
 	}
 
@@ -165,6 +168,9 @@ public class SimpleAnimetion {
 		yield return null;
 		yield return null;
 		animator.Stop();
+		if( OnComplete != null ){
+			OnComplete();
+		}
 		anim.Destroy();
 	}
 }

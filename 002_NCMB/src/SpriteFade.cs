@@ -31,6 +31,11 @@ public class SpriteFade : BaseFade
 		}
 	}
 
+	void OnDestroy()
+	{
+		dic.Remove( gameObject );
+	}
+
 	protected override void SetAlpha( float alpha )
 	{
 		foreach( var renderer in renderers )

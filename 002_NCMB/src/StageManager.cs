@@ -248,7 +248,7 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
         isDoneAction = false;
         isAnimated = false;
         
-        AllowInput(true);
+        AllowInput(!BaseManager<GameModeManager>.Instance.IsGameOver());
 
         // del is normally null, since InitPhases and every step leave the last slot empty.
         StagePhase del = prevPhase[prevPhase.Length-1];
@@ -270,7 +270,7 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
             prevPhase[prevPhase.Length-1] = null;
         }
         
-        AllowInput(true);
+        AllowInput(!BaseManager<GameModeManager>.Instance.IsGameOver());
         isMoving = false;
         // When nothing else is queued, speed decays, so the scroll slows once taps stop chaining.
         if(RoutineQueue.GetQueueCount()==0) {
@@ -359,7 +359,7 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
     protected IEnumerator ActionCroutine(Character.ActionType type) {
         var miss = prevPhase[GetCurrentPhaseIndex].IsMiss(type);
         // A miss applies its penalty once per step, plays the segment's reaction, re-enables
-        // input, slows the scroll and drops any buffered taps.
+        // input unless the round is over, slows the scroll and drops any buffered taps.
         if (miss) {
             if (!isDoneAction) {
                 isDoneAction = true;
@@ -367,7 +367,7 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
             }
             ResetChar();
             yield return StartCoroutine(prevPhase[GetCurrentPhaseIndex].ActionAnimation(type));
-            AllowInput(true);
+            AllowInput(!BaseManager<GameModeManager>.Instance.IsGameOver());
             isAnimated = false;
             MoveSpeedDown();
             RoutineQueue.Clear();

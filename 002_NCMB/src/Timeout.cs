@@ -53,11 +53,11 @@ public class Timeout : MonoBehaviour {
 			currentTime += Time.deltaTime;
 			yield return null;
 		}
+		coroutineInstance = null;
 		if (onTimeout != null)
         {
 			onTimeout();
 		}
-		coroutineInstance = null;
 	}
 
 	public static void Cancel(GameObject gameObject)

@@ -227,7 +227,11 @@ namespace UnityEngine
             {
                 go.SetActive(false);
                 foreach (var child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-                foreach (var c in go.components) c.destroyed = true;
+                foreach (var c in go.components)
+                {
+                    if (c is MonoBehaviour mb && mb.awoken) Call(mb, "OnDestroy");
+                    c.destroyed = true;
+                }
                 go.transform.parentTransform?.children.Remove(go.transform);
                 objects.Remove(go);
             }

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's UI components (UnityEngine.UI): Text, Image, Button, Toggle and
 // ToggleGroup are MonoBehaviours, as in the engine. A click is onClick.Invoke(); a new isOn invokes
-// onValueChanged; a toggle turned on turns the other active toggles of its group off. Nothing is
-// drawn: the player prints them.
+// onValueChanged (SetIsOnWithoutNotify doesn't); a toggle turned on turns the other active toggles
+// of its group off, notifying them as it was notified itself. Nothing is drawn: the player prints
+// them.
 using System.Linq;
 using UnityEngine.Events;
 
@@ -44,13 +45,17 @@ namespace UnityEngine.UI
         public bool isOn
         {
             get => m_IsOn;
-            set
-            {
-                if (m_IsOn == value || (!value && group != null && !group.allowSwitchOff)) return;
-                m_IsOn = value;
-                if (value && group != null) group.TurnOthersOff(this);
-                onValueChanged.Invoke(value);
-            }
+            set => Set(value, true);
+        }
+
+        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
+
+        void Set(bool value, bool notify)
+        {
+            if (m_IsOn == value || (!value && group != null && !group.allowSwitchOff)) return;
+            m_IsOn = value;
+            if (value && group != null) group.TurnOthersOff(this, notify);
+            if (notify) onValueChanged.Invoke(value);
         }
     }
 
@@ -58,12 +63,12 @@ namespace UnityEngine.UI
     {
         public bool allowSwitchOff;
 
-        internal void TurnOthersOff(Toggle on)
+        internal void TurnOthersOff(Toggle on, bool notify)
         {
             foreach (var toggle in Engine.Components().OfType<Toggle>().Where(t => t.group == this && t != on && t.m_IsOn && t.gameObject.activeInHierarchy).ToArray())
             {
                 toggle.m_IsOn = false;
-                toggle.onValueChanged.Invoke(false);
+                if (notify) toggle.onValueChanged.Invoke(false);
             }
         }
     }
