@@ -21,8 +21,8 @@ public class AnalyticsManager : BaseManager<AnalyticsManager> {
 
     public void GameOver() {
         Analytics.CustomEvent("GameOver", new Dictionary<string, object> {
-            { "mode", BaseManager<GameModeManager>.Instance.mode.ToString() },
-            { "score", BaseManager<ScoreManager>.Instance.Value(ScoreType.Score) },
+            { "mode", GameModeManager.Instance.mode.ToString() },
+            { "score", ScoreManager.Instance.Value(ScoreType.Score) },
         });
     }
 

@@ -16,23 +16,23 @@ public class GachaPage : MonoBehaviour {
 	[SerializeField] AnimationClip clone;
 
 	public void PlayGacha(){
-		if( BaseManager<ScoreManager>.Instance.Value(ScoreType.Coin) < GachaCost ){
+		if( ScoreManager.Instance.Value(ScoreType.Coin) < GachaCost ){
 			//コイン足りない
 			NoCoin.Anime( false, ()=>{} );
 			return;
 		}
 
-		int total = ProbsUtil.GetTotalProbs<Character>( BaseManager<CharacterManager>.Instance.charList );
-		Character chara = ProbsUtil.PlayGacha<Character>( total, BaseManager<CharacterManager>.Instance.charList );
+		int total = ProbsUtil.GetTotalProbs( CharacterManager.Instance.charList );
+		Character chara = ProbsUtil.PlayGacha( total, CharacterManager.Instance.charList );
 
 		//初回ガチャか
 		bool Unlock = chara.Unlock;
 		chara.Unlock = true;
 
-		BaseManager<ScoreManager>.Instance.AddValue( ScoreType.Coin, -GachaCost );
+		ScoreManager.Instance.AddValue( ScoreType.Coin, -GachaCost );
 
 		//アナリティクスにガチャを報告する
-		BaseManager<AnalyticsManager>.Instance.PlayGacha( -GachaCost, !Unlock, chara.Name );
+		AnalyticsManager.Instance.PlayGacha( -GachaCost, !Unlock, chara.Name );
 
 		GachaPlay.Anime( false, ()=>{
 			ShowResult( chara, Unlock );
@@ -40,7 +40,7 @@ public class GachaPage : MonoBehaviour {
 	}
 
     protected void ShowResult( Character chara, bool Unlock ){
-    	BaseManager<PopupManager>.Instance.ShowPopup<Popup>( Popup.GachaResult, true );
+    	PopupManager.Instance.ShowPopup( Popup.GachaResult, true );
 
     	ResultCard.sprite = chara.CardOn;
 

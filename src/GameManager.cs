@@ -58,7 +58,7 @@ public class GameManager : BaseManager<GameManager> {
 	void OnInitComplete(){
 		Debug.Log("OnInitComplete");
 		
-		BaseManager<PageManager>.Instance.ChangePage( Page.Title );
+		PageManager.Instance.ChangePage( Page.Title );
 	
 		if( Application.platform == RuntimePlatform.Android ){
 			GoodAdInitial.WakeupAd();

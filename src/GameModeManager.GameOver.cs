@@ -8,11 +8,11 @@ public partial class GameModeManager : BaseManager<GameModeManager> {
 
 	// Use this for initialization
 	void Start () {
-		BaseManager<ScoreManager>.Instance.SetUpdateListener( (ScoreType type, float value, bool valueChange)=>{
+		ScoreManager.Instance.SetUpdateListener( (ScoreType type, float value, bool valueChange)=>{
 			if( !isGameOver && IsGameOver( type, value ) ){
 				isGameOver = true;
 				Debug.Log("game over");
-				BaseManager<GameTimer>.Instance.OnTimeup();
+				GameTimer.Instance.OnTimeup();
 
 				OnGameOver();
 			}
@@ -63,7 +63,7 @@ public partial class GameModeManager : BaseManager<GameModeManager> {
 			float currentValue = value;
 			if( condition.scoreValue.type != type ){
 				currentType = condition.scoreValue.type;
-				currentValue = BaseManager<ScoreManager>.Instance.Value( currentType );
+				currentValue = ScoreManager.Instance.Value( currentType );
 			}
 
 			bool match = false;

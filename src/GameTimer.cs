@@ -47,7 +47,7 @@ public class GameTimer : BaseManager<GameTimer>
 	void Update () {
 		if( timerState == GameTimerState.Run ){
 			time += Time.deltaTime;
-			BaseManager<ScoreManager>.Instance.UpdateValue( ScoreType.Time, time );
+			ScoreManager.Instance.UpdateValue( ScoreType.Time, time );
 		}
 	}
 
@@ -58,7 +58,7 @@ public class GameTimer : BaseManager<GameTimer>
 		this.time -= time;
 	        
 		if( timerState == GameTimerState.Run ){
-			BaseManager<ScoreManager>.Instance.UpdateValue( ScoreType.Time, this.time );
+			ScoreManager.Instance.UpdateValue( ScoreType.Time, this.time );
 		}
 	}
 

@@ -116,10 +116,10 @@ public class IntersAd : MonoBehaviour {
 		//リワード付与
 		if(status == AdfurikunMovieInterstitialUtility.ADF_MovieStatus.FinishedPlaying){
 			//コインをリワード
-			BaseManager<ScoreManager>.Instance.AddValue( ScoreType.Coin, MovieIntersReward );
+			ScoreManager.Instance.AddValue( ScoreType.Coin, MovieIntersReward );
 
 			//アナリティクスに動画報酬を報告する
-			BaseManager<AnalyticsManager>.Instance.MovieReward( MovieIntersReward );
+			AnalyticsManager.Instance.MovieReward( MovieIntersReward );
 
 			FinishedPlaying = true;
 

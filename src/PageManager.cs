@@ -21,7 +21,7 @@ public abstract class BasePageButton<T> : MonoBehaviour
 
     public virtual void ChangePage()
     {
-        BaseManager<PageManager>.Instance.ChangePage(page);
+        PageManager.Instance.ChangePage(page);
     }
 }
 
@@ -35,7 +35,7 @@ public abstract class BasePageRoot<T>
 
     protected override void AddThis()
     {
-        BaseManager<PageManager>.Instance.Add(this);
+        PageManager.Instance.Add(this);
     }
 
     protected override void Start()

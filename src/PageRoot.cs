@@ -14,7 +14,7 @@ public class PageRoot: BasePageRoot<Page>{
 		if(defaultFadeIn)
 		{   
 			Debug.Log("start fade in.");
-			BaseManager<PageManager>.Instance.ChangePage(identify);
+			PageManager.Instance.ChangePage(identify);
 		}
 
 		// ページコンテナでPage位置がずれるのを強制対応

@@ -19,7 +19,7 @@ public abstract class BasePopupButton<T> : MonoBehaviour where T :struct
     
     public void ShowPopup()
     {
-        BaseManager<PopupManager>.Instance.Show(page, true);
+        PopupManager.Instance.Show(page, true);
     }
 }
 
@@ -30,7 +30,7 @@ public abstract class BasePopupRoot<T> : BaseUIPanel<T>, IPopupRoot
    
     protected override void AddThis()
     {
-        BaseManager<PopupManager>.Instance.Add(this);
+        PopupManager.Instance.Add(this);
     }
 
     protected override void Start()
@@ -40,7 +40,7 @@ public abstract class BasePopupRoot<T> : BaseUIPanel<T>, IPopupRoot
     }
     public void Close()
     {
-        BaseManager<PopupManager>.Instance.ShowPopup(identify, false);
+        PopupManager.Instance.ShowPopup(identify, false);
     }
 }
 

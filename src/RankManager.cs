@@ -67,7 +67,7 @@ public class RankManager : BaseManager<RankManager> {
     {
         ScoreManager.Instance.SetUpdateListener(ScoreType.Score, (float value, bool changeValue) => UpdateScore(value) );
 
-         UpdateScore(BaseManager<ScoreManager>.Instance.Value(ScoreType.Score));
+         UpdateScore(ScoreManager.Instance.Value(ScoreType.Score));
     }
 
     public void SetUpdateListener(System.Action<RankInfo> rank)

@@ -20,10 +20,10 @@ public class RankText : FormattedText<Text>
     {
         base.Start();
 
-        ScoreManager.Instance.SetUpdateListener(ScoreType.Score, (float value, bool changeValue) => BaseManager<RankManager>.Instance.UpdateScore(value));
-        BaseManager<RankManager>.Instance.SetUpdateListener((RankInfo rank) => UpdateRank(rank));
+        ScoreManager.Instance.SetUpdateListener(ScoreType.Score, (float value, bool changeValue) => RankManager.Instance.UpdateScore(value));
+        RankManager.Instance.SetUpdateListener((RankInfo rank) => UpdateRank(rank));
 
-        BaseManager<RankManager>.Instance.UpdateScore();
+        RankManager.Instance.UpdateScore();
     }
 
     protected void UpdateRank(RankInfo rank) {

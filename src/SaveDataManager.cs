@@ -66,7 +66,7 @@ public class SaveDataManager : BaseManager<SaveDataManager> {
         PlayerPrefs.SetString("unlock", charJson);
         Debug.Log("save unlock:" + charJson);
 
-        int select = BaseManager<CharacterManager>.Instance.CurrentIndex;
+        int select = CharacterManager.Instance.CurrentIndex;
         PlayerPrefs.SetInt("select", select);
         Debug.Log("save select:" + select);
 
@@ -109,9 +109,9 @@ public class SaveDataManager : BaseManager<SaveDataManager> {
         }
 
         {
-            int select = BaseManager<CharacterManager>.Instance.CurrentIndex;
+            int select = CharacterManager.Instance.CurrentIndex;
             select = PlayerPrefs.GetInt("select", select);
-            BaseManager<CharacterManager>.Instance.SelectCharacter(select);
+            CharacterManager.Instance.SelectCharacter(select);
             Debug.Log("load select:" + select);
         }
     }
@@ -123,7 +123,7 @@ public class SaveDataManager : BaseManager<SaveDataManager> {
         {
             var s = new ScoreValue();
             s.type = Target[i];
-            s.value = BaseManager<ScoreManager>.Instance.Value(s.type);
+            s.value = ScoreManager.Instance.Value(s.type);
 
             q[i] = s;
         }
@@ -137,7 +137,7 @@ public class SaveDataManager : BaseManager<SaveDataManager> {
         {
             var s = new ScoreRecordValue();
             s.type = TargetRecord[i];
-            s.value = BaseManager<ScoreRecordManager>.Instance.Value(mode, s.type);
+            s.value = ScoreRecordManager.Instance.Value(mode, s.type);
 
             q[i] = s;
         }
@@ -146,7 +146,7 @@ public class SaveDataManager : BaseManager<SaveDataManager> {
 
     void setSaveTarget(ScoreValue[] scores) {
         for (int i = 0; i < scores.Length; i++) {
-            BaseManager<ScoreManager>.Instance.UpdateValue(scores[i].type, scores[i].value);
+            ScoreManager.Instance.UpdateValue(scores[i].type, scores[i].value);
         }
     }
 
@@ -160,12 +160,12 @@ public class SaveDataManager : BaseManager<SaveDataManager> {
 
     UnlockInfo[] getUnlockInfo()
     {
-        var q = new UnlockInfo[BaseManager<CharacterManager>.Instance.charList.Length];
-        for (int i = 0; i < BaseManager<CharacterManager>.Instance.charList.Length; i++)
+        var q = new UnlockInfo[CharacterManager.Instance.charList.Length];
+        for (int i = 0; i < CharacterManager.Instance.charList.Length; i++)
         {
             var s = new UnlockInfo();
-            s.name = BaseManager<CharacterManager>.Instance.charList[i].Name;
-            s.unlock = BaseManager<CharacterManager>.Instance.charList[i].Unlock;            
+            s.name = CharacterManager.Instance.charList[i].Name;
+            s.unlock = CharacterManager.Instance.charList[i].Unlock;            
 
             q[i] = s;
         }
@@ -182,11 +182,11 @@ public class SaveDataManager : BaseManager<SaveDataManager> {
 
     void setUnlockInfo(UnlockInfo score)
     {
-        for (int i = 0; i < BaseManager<CharacterManager>.Instance.charList.Length; i++)
+        for (int i = 0; i < CharacterManager.Instance.charList.Length; i++)
         {
-            if (BaseManager<CharacterManager>.Instance.charList[i].Name == score.name)
+            if (CharacterManager.Instance.charList[i].Name == score.name)
             {
-                BaseManager<CharacterManager>.Instance.charList[i].Unlock = score.unlock;
+                CharacterManager.Instance.charList[i].Unlock = score.unlock;
                 break;
             }
         }

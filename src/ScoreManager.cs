@@ -34,28 +34,28 @@ public class ScoreManager : BaseDynamicValueManager<ScoreManager, ScoreType>
                 break;
             case ScoreType.MaxCombo:
                 UpdateValue(ScoreType.Score, q.value + Value( ScoreType.Shot) );
-                BaseManager<ScoreRecordManager>.Instance.UpdateRecord(q.value, ScoreRecordType.ComboRecord);
+                ScoreRecordManager.Instance.UpdateRecord(q.value, ScoreRecordType.ComboRecord);
                 break;
             case ScoreType.Shot:
                 UpdateValue(ScoreType.Score, q.value + Value(ScoreType.MaxCombo));
-                BaseManager<ScoreRecordManager>.Instance.UpdateRecord(q.value, ScoreRecordType.ShotRecord);
+                ScoreRecordManager.Instance.UpdateRecord(q.value, ScoreRecordType.ShotRecord);
                 break;
             case ScoreType.Score:
-                BaseManager<ScoreRecordManager>.Instance.UpdateRecord(q.value, ScoreRecordType.ScoreRecord);
+                ScoreRecordManager.Instance.UpdateRecord(q.value, ScoreRecordType.ScoreRecord);
                 break;
             case ScoreType.MissEvade:
                 UpdateValue(ScoreType.Miss, q.value + Value(ScoreType.MissShot));
-                BaseManager<ScoreRecordManager>.Instance.UpdateRecord(q.value, ScoreRecordType.MissEvadeRecord);
+                ScoreRecordManager.Instance.UpdateRecord(q.value, ScoreRecordType.MissEvadeRecord);
                 break;
             case ScoreType.MissShot:
                 UpdateValue(ScoreType.Miss, q.value + Value(ScoreType.MissEvade));
-                BaseManager<ScoreRecordManager>.Instance.UpdateRecord(q.value, ScoreRecordType.MissShotRecord);
+                ScoreRecordManager.Instance.UpdateRecord(q.value, ScoreRecordType.MissShotRecord);
                 break;
             case ScoreType.Miss:
-                BaseManager<ScoreRecordManager>.Instance.UpdateRecord(q.value, ScoreRecordType.MissRecord);
+                ScoreRecordManager.Instance.UpdateRecord(q.value, ScoreRecordType.MissRecord);
                 break;
             case ScoreType.Evade:
-                BaseManager<ScoreRecordManager>.Instance.UpdateRecord(q.value, ScoreRecordType.EvadeRecord);
+                ScoreRecordManager.Instance.UpdateRecord(q.value, ScoreRecordType.EvadeRecord);
                 break;
             case ScoreType.Coin:
                 break;

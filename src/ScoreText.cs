@@ -19,10 +19,10 @@ public class ScoreText : FormattedText<Text>
             defaultString = getText();
         }
 
-        BaseManager<ScoreManager>.Instance.SetUpdateListener(type, (float value, bool changeValue) => {
+        ScoreManager.Instance.SetUpdateListener(type, (float value, bool changeValue) => {
             if (type == ScoreType.Time)
             {
-                var limit = BaseManager<GameModeManager>.Instance.GetTimeLimit();
+                var limit = GameModeManager.Instance.GetTimeLimit();
                 if (limit == float.PositiveInfinity)
                 {
                     SetText("∞");
@@ -38,7 +38,7 @@ public class ScoreText : FormattedText<Text>
             }
         });
 
-        BaseManager<ScoreManager>.Instance.UpdateValue(type);
+        ScoreManager.Instance.UpdateValue(type);
     }
 
     protected override string getText()

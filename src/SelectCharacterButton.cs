@@ -52,7 +52,7 @@ public class SelectCharacterButton : MonoBehaviour {
         if (IsOn)
         {
             Debug.Log("Select:" + chara.Name);
-            BaseManager<CharacterManager>.Instance.SelectCharacter(chara);
+            CharacterManager.Instance.SelectCharacter(chara);
         }
         else
         {

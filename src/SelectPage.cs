@@ -33,10 +33,10 @@ public class SelectPage : MonoBehaviour {
         }
         listElement.Clear();
 
-        var count = BaseManager<CharacterManager>.Instance.charList.Length;
+        var count = CharacterManager.Instance.charList.Length;
         for (int i=0; i< count; i++)
         {
-            var chara = BaseManager<CharacterManager>.Instance.charList[i];
+            var chara = CharacterManager.Instance.charList[i];
 
             var go = Instantiate(Template);
             listElement.Add(go);
@@ -49,7 +49,7 @@ public class SelectPage : MonoBehaviour {
             c.IsOn = false;
             c.SetCharacter(chara);
 
-            var isSelect = BaseManager<CharacterManager>.Instance.IsSelect(chara);
+            var isSelect = CharacterManager.Instance.IsSelect(chara);
             if (isSelect)
             {
                 c.IsOn = true;
@@ -67,7 +67,7 @@ public class SelectPage : MonoBehaviour {
 
             c.gameObject.SetActive(c.chara.Unlock);
 
-            var isSelect = BaseManager<CharacterManager>.Instance.IsSelect(c.chara);
+            var isSelect = CharacterManager.Instance.IsSelect(c.chara);
             if (isSelect)
             {
                 c.Select();

@@ -92,7 +92,7 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
         }
         ActionAnime.target = ActionTarget;
         ActionAnime.speed = ActionSpeed;
-        ActionAnime.anime = BaseManager<CharacterManager>.Instance.CurrentCharacter.GetActionAnimeClip(Character.ActionType.Shot);
+        ActionAnime.anime = CharacterManager.Instance.CurrentCharacter.GetActionAnimeClip(Character.ActionType.Shot);
         ActionAnime.Init();
         ResetChar();
     }
@@ -106,8 +106,8 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
         
         // On time-up, input is blocked and queued actions are dropped so no further step starts;
         // input returns only after the time-up animation, just before the result is shown.
-        BaseManager<GameModeManager>.Instance.SetGameOverListener(() => {
-            BaseManager<SoundManager>.Instance.StopBGM();
+        GameModeManager.Instance.SetGameOverListener(() => {
+            SoundManager.Instance.StopBGM();
             AllowInput(false);
             RoutineQueue.Clear();
             TimeupAnime.Anime(true, () => {
@@ -115,14 +115,14 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
                 FinishStage();
             });
         });
-        BaseManager<CharacterManager>.Instance.events.AddListener((Character chara) => {
+        CharacterManager.Instance.events.AddListener((Character chara) => {
             ResetChar(chara);
         });
         prevPhase = new StagePhase[PhaseCount];
     }
 
     public void ResetChar() {
-        ResetChar(BaseManager<CharacterManager>.Instance.CurrentCharacter);
+        ResetChar(CharacterManager.Instance.CurrentCharacter);
     }
 
     /// <summary>
@@ -147,7 +147,7 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
         InitPhases();
         ResetScore();
         
-        BaseManager<GameModeManager>.Instance.ResetGameOver();
+        GameModeManager.Instance.ResetGameOver();
     }
 
 	/// <summary>
@@ -155,18 +155,18 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
 	/// accumulate across rounds.
 	/// </summary>
 	protected void ResetScore(){
-        BaseManager<ScoreManager>.Instance.UpdateValue(ScoreType.Score,0);
-		BaseManager<ScoreManager>.Instance.UpdateValue(ScoreType.Shot,0);
-		BaseManager<ScoreManager>.Instance.UpdateValue(ScoreType.Evade,0);
-		BaseManager<ScoreManager>.Instance.UpdateValue(ScoreType.Combo,0);
-		BaseManager<ScoreManager>.Instance.UpdateValue(ScoreType.MaxCombo,0);
-		BaseManager<ScoreManager>.Instance.UpdateValue(ScoreType.MissEvade,0);
-		BaseManager<ScoreManager>.Instance.UpdateValue(ScoreType.MissShot,0);
-		BaseManager<ScoreManager>.Instance.UpdateValue(ScoreType.Time,0f);
+        ScoreManager.Instance.UpdateValue(ScoreType.Score,0);
+		ScoreManager.Instance.UpdateValue(ScoreType.Shot,0);
+		ScoreManager.Instance.UpdateValue(ScoreType.Evade,0);
+		ScoreManager.Instance.UpdateValue(ScoreType.Combo,0);
+		ScoreManager.Instance.UpdateValue(ScoreType.MaxCombo,0);
+		ScoreManager.Instance.UpdateValue(ScoreType.MissEvade,0);
+		ScoreManager.Instance.UpdateValue(ScoreType.MissShot,0);
+		ScoreManager.Instance.UpdateValue(ScoreType.Time,0f);
 	}
 
     public void AllowInput(bool allow){
-        BaseManager<PageManager>.Instance.SetInteractable<Page>(Page.Game,allow);
+        PageManager.Instance.SetInteractable(Page.Game,allow);
     }
 
     public void SetActiveModeSelect(bool start) {
@@ -174,7 +174,7 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
             return;
         }
 
-        BaseManager<PopupManager>.Instance.SetActive<Popup>(Popup.ModeSelect, true);
+        PopupManager.Instance.SetActive(Popup.ModeSelect, true);
     }
 
     public void ShowModeSelect(bool start) {
@@ -182,7 +182,7 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
             return;
         }
 
-        BaseManager<PopupManager>.Instance.ShowPopup<Popup>(Popup.ModeSelect, true);
+        PopupManager.Instance.ShowPopup(Popup.ModeSelect, true);
     }
 
     /// <summary>
@@ -195,12 +195,12 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
         }
 
         ResetScore();
-        BaseManager<GameModeManager>.Instance.ResetGameOver();
+        GameModeManager.Instance.ResetGameOver();
         MoveSpeed = PhaseAnimeSpeed;
 
         StartAnime.Anime(true, () => {
-            BaseManager<SoundManager>.Instance.PlayBGM(BGM.BGM1);
-            BaseManager<GameTimer>.Instance.StartTimer();
+            SoundManager.Instance.PlayBGM(BGM.BGM1);
+            GameTimer.Instance.StartTimer();
             RoutineQueue.Queue(NextPhase());
         });
     }
@@ -233,10 +233,10 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
     /// Score converts to coins one to one: a score of 120 adds 120 Coin.
     /// </summary>
     public void FinishStage(){
-        BaseManager<PopupManager>.Instance.ShowPopup<Popup>(Popup.Result,true);
-        float coin = BaseManager<ScoreManager>.Instance.Value(ScoreType.Score);
-        BaseManager<ScoreManager>.Instance.AddValue(ScoreType.Coin,coin);
-        BaseManager<AnalyticsManager>.Instance.GameOver();
+        PopupManager.Instance.ShowPopup(Popup.Result,true);
+        float coin = ScoreManager.Instance.Value(ScoreType.Score);
+        ScoreManager.Instance.AddValue(ScoreType.Coin,coin);
+        AnalyticsManager.Instance.GameOver();
     }
 
     /// <summary>
@@ -248,7 +248,7 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
         isDoneAction = false;
         isAnimated = false;
         
-        AllowInput(!BaseManager<GameModeManager>.Instance.IsGameOver());
+        AllowInput(!GameModeManager.Instance.IsGameOver());
 
         // del is normally null, since InitPhases and every step leave the last slot empty.
         StagePhase del = prevPhase[prevPhase.Length-1];
@@ -270,7 +270,7 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
             prevPhase[prevPhase.Length-1] = null;
         }
         
-        AllowInput(!BaseManager<GameModeManager>.Instance.IsGameOver());
+        AllowInput(!GameModeManager.Instance.IsGameOver());
         isMoving = false;
         // When nothing else is queued, speed decays, so the scroll slows once taps stop chaining.
         if(RoutineQueue.GetQueueCount()==0) {
@@ -367,7 +367,7 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
             }
             ResetChar();
             yield return StartCoroutine(prevPhase[GetCurrentPhaseIndex].ActionAnimation(type));
-            AllowInput(!BaseManager<GameModeManager>.Instance.IsGameOver());
+            AllowInput(!GameModeManager.Instance.IsGameOver());
             isAnimated = false;
             MoveSpeedDown();
             RoutineQueue.Clear();
@@ -386,7 +386,7 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
     }
 
     protected Coroutine ActionAnimation(Character.ActionType type) {
-        ActionAnime.anime = BaseManager<CharacterManager>.Instance.CurrentCharacter.GetActionAnimeClip(type);
+        ActionAnime.anime = CharacterManager.Instance.CurrentCharacter.GetActionAnimeClip(type);
         return ActionAnime.Anime(false, MoveSpeed, () => {
         });
     }

@@ -52,7 +52,7 @@ public class StagePhase : BaseUIPanel<string>, IProbItem{
     /// </summary>
     protected override void AddThis(){
         if (!clone){
-            BaseManager<StageManager>.Instance.Add(this);
+            StageManager.Instance.Add(this);
         }
     }
 
@@ -75,7 +75,7 @@ public class StagePhase : BaseUIPanel<string>, IProbItem{
     /// nothing fits.
     /// </summary>
     public UIAnime GetCharAnime(Character.ActionType actionType) {
-        var shotType = BaseManager<CharacterManager>.Instance.CurrentCharacter.GetShotType(actionType);
+        var shotType = CharacterManager.Instance.CurrentCharacter.GetShotType(actionType);
 
         foreach (var reaction in ReactionAnimes) {
             if (reaction.action != actionType) {
@@ -86,7 +86,7 @@ public class StagePhase : BaseUIPanel<string>, IProbItem{
                     return reaction.uICharAnime[i];
                 }
             }
-            Debug.Log("Not found ActionAnime, " + actionType + "." + shotType + "@" + BaseManager<CharacterManager>.Instance.CurrentCharacter.Name);
+            Debug.Log("Not found ActionAnime, " + actionType + "." + shotType + "@" + CharacterManager.Instance.CurrentCharacter.Name);
             if (reaction.uICharAnime.Length > 0) {
                 return reaction.uICharAnime[0];
             }
@@ -122,10 +122,10 @@ public class StagePhase : BaseUIPanel<string>, IProbItem{
             if(reward.action == type){
                 switch(reward.scoreValue.type){
                     case ScoreType.Time:
-                       BaseManager<GameTimer>.Instance.AddTime(reward.scoreValue.value);
+                       GameTimer.Instance.AddTime(reward.scoreValue.value);
                        continue;
                 }
-                BaseManager<ScoreManager>.Instance.AddValue(reward.scoreValue.type,reward.scoreValue.value);
+                ScoreManager.Instance.AddValue(reward.scoreValue.type,reward.scoreValue.value);
             }
         }
     }
@@ -152,7 +152,7 @@ public class StagePhase : BaseUIPanel<string>, IProbItem{
     public IEnumerator Move(int index){
         canvasGroup.alpha = 1;
         
-        sanime = SimpleAnimetion.Create(this,MoveAnime[index],BaseManager<StageManager>.Instance.MoveSpeed,() => {
+        sanime = SimpleAnimetion.Create(this,MoveAnime[index],StageManager.Instance.MoveSpeed,() => {
             
         });
         yield return sanime.StartAnime();

@@ -22,12 +22,12 @@ public class TitlePage : MonoBehaviour {
     bool isShowReviewMessage;
 
     void Start() {
-        BaseManager<CharacterManager>.Instance.events.AddListener((chara) => {
+        CharacterManager.Instance.events.AddListener((chara) => {
             CharaImage.sprite = chara.MainImage;
             CardImage.sprite = chara.CardOn;
         });
-        Debug.Log("default select " + BaseManager<CharacterManager>.Instance.CurrentIndex);
-        BaseManager<CharacterManager>.Instance.SelectCharacter(BaseManager<CharacterManager>.Instance.CurrentIndex);
+        Debug.Log("default select " + CharacterManager.Instance.CurrentIndex);
+        CharacterManager.Instance.SelectCharacter(CharacterManager.Instance.CurrentIndex);
 
         if (!Application.isEditor) {
             AdfurikunUtility.instance.showBannerAd(0);
@@ -36,9 +36,9 @@ public class TitlePage : MonoBehaviour {
 
     public void PleaseReview(bool show) {
         // Shows the popup once per instance, only when not yet reviewed and the score is nonzero.
-        if (show && !isShowReviewMessage && !BaseManager<SaveDataManager>.Instance.IsReviewed() && BaseManager<ScoreManager>.Instance.Value(ScoreType.Score) != 0) {
+        if (show && !isShowReviewMessage && !SaveDataManager.Instance.IsReviewed() && ScoreManager.Instance.Value(ScoreType.Score) != 0) {
             isShowReviewMessage = true;
-            BaseManager<PopupManager>.Instance.ShowPopup<Popup>(Popup.Review, show);
+            PopupManager.Instance.ShowPopup(Popup.Review, show);
         }
     }
 
@@ -50,11 +50,11 @@ public class TitlePage : MonoBehaviour {
         } else {
             Application.OpenURL(ReviewPage);
         }
-        BaseManager<SaveDataManager>.Instance.Reviewed();
+        SaveDataManager.Instance.Reviewed();
     }
 
     public void OpenReccomendPage() {
         Application.OpenURL(RecommendPage);
-        BaseManager<AnalyticsManager>.Instance.PushButton("recommend");
+        AnalyticsManager.Instance.PushButton("recommend");
     }
 }

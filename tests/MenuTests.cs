@@ -62,7 +62,7 @@ public class MenuTests
     static string[] Listed() => Engine.Roots.SelectMany(r => r.GetComponentsInChildren<SelectCharacterButton>())
         .Select(b => b.transform.Cast<Transform>().First(t => t.name == "ImageOn").GetComponent<Image>().sprite.name).ToArray();
 
-    static bool Unlocked(string name) => BaseManager<CharacterManager>.Instance.charList.First(c => c.Name == name).Unlock;
+    static bool Unlocked(string name) => CharacterManager.Instance.charList.First(c => c.Name == name).Unlock;
 
     [Fact]
     public void SaveAndLoad_SurviveARestart()
@@ -79,7 +79,7 @@ public class MenuTests
 
         Play.Start(RuntimePlatform.Android, data);
         Assert.Equal("Coin 7", Play.Text("CoinText"));
-        Assert.Equal(2, BaseManager<ScoreRecordManager>.Instance.Value(GameModeManager.GameMode.S30Mode, ScoreRecordType.ScoreRecord));
+        Assert.Equal(2, ScoreRecordManager.Instance.Value(GameModeManager.GameMode.S30Mode, ScoreRecordType.ScoreRecord));
         Assert.Equal("Chara2", Sprite("CharaImage"));
         Do("click SelectButton", "wait 1");
         Assert.Equal(new[] { "Chara1CardOn", "Chara2CardOn" }, Listed());
@@ -117,10 +117,10 @@ public class MenuTests
             Play.Start(platform);
             Round("click ShotButton");
             BackToTitle();
-            Assert.False(BaseManager<SaveDataManager>.Instance.IsReviewed());
+            Assert.False(SaveDataManager.Instance.IsReviewed());
             Do("click ReviewButton", "wait 1");
             Assert.Equal(new[] { "[url] " + store }, All("[url]"));
-            Assert.True(BaseManager<SaveDataManager>.Instance.IsReviewed());
+            Assert.True(SaveDataManager.Instance.IsReviewed());
         }
     }
 
