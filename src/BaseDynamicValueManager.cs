@@ -15,19 +15,19 @@ public abstract class BaseDynamicValueManager<T,U>
         public Action<float, bool> update;
     }
 
-    protected ValuePair[] ed;
+    protected ValuePair[] pairs;
 
-    public Action<U,float,bool> update2;
+    public Action<U,float,bool> updateAny;
 
     protected virtual void Awake()
     {
         int n = Enum.GetNames(typeof(U)).Length;
-        ed = new ValuePair[n];
+        pairs = new ValuePair[n];
         var array = Enum.GetValues(typeof(U));
         for (int i = 0; i < array.Length; i++)
         {
-            ed[i] = new ValuePair();
-            ed[i].type = (U)array.GetValue(i);
+            pairs[i] = new ValuePair();
+            pairs[i].type = (U)array.GetValue(i);
         }
     }
 
@@ -37,9 +37,9 @@ public abstract class BaseDynamicValueManager<T,U>
         {
             pair.update(pair.value, valueChange);
         }
-        if(update2 != null)
+        if(updateAny != null)
         {
-            update2(pair.type, pair.value, valueChange);
+            updateAny(pair.type, pair.value, valueChange);
         }
     }
 
@@ -58,7 +58,7 @@ public abstract class BaseDynamicValueManager<T,U>
     protected virtual ValuePair getPair(U type)
     {
         int index = Convert.ToInt32(type);
-        return ed[index];
+        return pairs[index];
     }
     /// <summary>
     /// 値が更新された処理
@@ -73,7 +73,7 @@ public abstract class BaseDynamicValueManager<T,U>
 
     public void SetUpdateListener(Action<U,float, bool> action)
     {
-        update2 += action;
+        updateAny += action;
     }
 
 

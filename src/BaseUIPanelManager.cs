@@ -12,12 +12,12 @@ public abstract class BaseUIPanelManager<T, U> : BaseManager<T>
     /// <summary>
     /// 追加
     /// </summary>
-    /// <param name="popup"></param>
-    public void Add(U popup)
+    /// <param name="panel"></param>
+    public void Add(U panel)
     {
-        if (!listPanel.Contains(popup))
+        if (!listPanel.Contains(panel))
         {
-            listPanel.Add(popup);
+            listPanel.Add(panel);
         }
     }
 

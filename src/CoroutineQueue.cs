@@ -33,10 +33,10 @@ using System.Collections.Generic;
         {
             if(!IsRunning())
             {
-                StartCroutine(function(routine));
+                StartCroutine(RunInOrder(routine));
             }else{
                 // 実行中の場合は、終わったら実行
-                listCoroutine.AddLast(function(routine));
+                listCoroutine.AddLast(RunInOrder(routine));
             }
         }
 
@@ -81,7 +81,7 @@ using System.Collections.Generic;
         /// </summary>
         /// <param name="routine"></param>
         /// <returns></returns>
-        protected IEnumerator function(IEnumerator routine)
+        protected IEnumerator RunInOrder(IEnumerator routine)
         {
             yield return routine;
 

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class GameManager : BaseManager<GameManager> {
 
-	private List<AsyncOperation> list = new List<AsyncOperation>();	//ロード用
+	private List<AsyncOperation> loadOperations = new List<AsyncOperation>();	//ロード用
 
 	protected void Awake(){
 		if( !Application.isEditor ){
@@ -20,16 +20,16 @@ public class GameManager : BaseManager<GameManager> {
 	    //必要なシーンを、仕上げ起動する
 		if( !Application.isEditor ){
 			//ゲーム画面読み込み
-			list.Add ( SceneManager.LoadSceneAsync( "Game", LoadSceneMode.Additive ) );
+			loadOperations.Add ( SceneManager.LoadSceneAsync( "Game", LoadSceneMode.Additive ) );
 
 			//選択画面読み込み
-			list.Add ( SceneManager.LoadSceneAsync( "Select", LoadSceneMode.Additive ) );
+			loadOperations.Add ( SceneManager.LoadSceneAsync( "Select", LoadSceneMode.Additive ) );
 
 			//取得画面読み込み
-			list.Add ( SceneManager.LoadSceneAsync( "Gacha", LoadSceneMode.Additive ) );
+			loadOperations.Add ( SceneManager.LoadSceneAsync( "Gacha", LoadSceneMode.Additive ) );
 
 			//広告・NCMB管理シーン
-			list.Add ( SceneManager.LoadSceneAsync( "AdsAndNCMB", LoadSceneMode.Additive ) );
+			loadOperations.Add ( SceneManager.LoadSceneAsync( "AdsAndNCMB", LoadSceneMode.Additive ) );
 
 		}
 		StartCoroutine( waitForInit() );
@@ -47,7 +47,7 @@ public class GameManager : BaseManager<GameManager> {
 
 	bool isDone(){
 
-		foreach( var scene in list ){
+		foreach( var scene in loadOperations ){
 			if( !scene.isDone ){
 				return false;
 			}

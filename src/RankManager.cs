@@ -70,9 +70,9 @@ public class RankManager : BaseManager<RankManager> {
          UpdateScore(ScoreManager.Instance.Value(ScoreType.Score));
     }
 
-    public void SetUpdateListener(System.Action<RankInfo> rank)
+    public void SetUpdateListener(System.Action<RankInfo> action)
     {
-        OnUpdate += rank;
+        OnUpdate += action;
     }
 
     public Rank GetRank(float score)

@@ -172,21 +172,21 @@ public class SaveDataManager : BaseManager<SaveDataManager> {
         return q;
     }
 
-    void setUnlockInfo(UnlockInfo[] scores)
+    void setUnlockInfo(UnlockInfo[] infos)
     {
-        for (int i = 0; i < scores.Length; i++)
+        for (int i = 0; i < infos.Length; i++)
         {
-            setUnlockInfo(scores[i]);
+            setUnlockInfo(infos[i]);
         }
     }
 
-    void setUnlockInfo(UnlockInfo score)
+    void setUnlockInfo(UnlockInfo info)
     {
         for (int i = 0; i < CharacterManager.Instance.charList.Length; i++)
         {
-            if (CharacterManager.Instance.charList[i].Name == score.name)
+            if (CharacterManager.Instance.charList[i].Name == info.name)
             {
-                CharacterManager.Instance.charList[i].Unlock = score.unlock;
+                CharacterManager.Instance.charList[i].Unlock = info.unlock;
                 break;
             }
         }

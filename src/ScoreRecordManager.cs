@@ -28,9 +28,7 @@ public class ScoreRecordManager : BaseDynamicValueManager<ScoreRecordManager, Sc
     }
     protected ValuePair getPair(GameModeManager.GameMode mode, ScoreRecordType type)
     {
-        int _1 = Convert.ToInt32(mode);
-        int _2 = Convert.ToInt32(type);
-        return values[_1, _2];
+        return values[Convert.ToInt32(mode), Convert.ToInt32(type)];
     }
 
     public void UpdateRecord(float value, ScoreRecordType type)

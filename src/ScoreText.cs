@@ -7,14 +7,14 @@ public class ScoreText : FormattedText<Text>
     [SerializeField]
     protected ScoreType type;
 
-    protected TextMeshProUGUI text2;
+    protected TextMeshProUGUI textMeshPro;
 
     protected override void Start()
     {
         base.Start();
 
-        text2 = GetComponent<TextMeshProUGUI>();
-        if (text2 != null)
+        textMeshPro = GetComponent<TextMeshProUGUI>();
+        if (textMeshPro != null)
         {
             defaultString = getText();
         }
@@ -43,9 +43,9 @@ public class ScoreText : FormattedText<Text>
 
     protected override string getText()
     {
-        if (text2 != null)
+        if (textMeshPro != null)
         {
-            return text2.text;
+            return textMeshPro.text;
         }
         else if (text != null)
         {
@@ -56,9 +56,9 @@ public class ScoreText : FormattedText<Text>
 
     protected override void setText(string text)
     {
-        if (text2 != null)
+        if (textMeshPro != null)
         {
-            text2.text = text;
+            textMeshPro.text = text;
         }
         else if (this.text != null)
         {

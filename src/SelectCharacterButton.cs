@@ -47,9 +47,9 @@ public class SelectCharacterButton : MonoBehaviour {
         GetToggle().onValueChanged.AddListener( OnValueChanged );
     }
 
-    public void OnValueChanged(bool IsOn)
+    public void OnValueChanged(bool isOn)
     {
-        if (IsOn)
+        if (isOn)
         {
             Debug.Log("Select:" + chara.Name);
             CharacterManager.Instance.SelectCharacter(chara);

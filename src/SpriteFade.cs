@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class SpriteFade : BaseFade
 {
-	static Dictionary<GameObject,SpriteRenderer[]> dic =
+	static Dictionary<GameObject,SpriteRenderer[]> dicRenderers =
 		new Dictionary<GameObject, SpriteRenderer[]>();
 
 	SpriteRenderer[] renderers;
@@ -14,14 +14,14 @@ public class SpriteFade : BaseFade
 
 	void Awake()
 	{
-		if( dic.ContainsKey( gameObject ) )
+		if( dicRenderers.ContainsKey( gameObject ) )
 		{
-			renderers = dic[ gameObject ];
+			renderers = dicRenderers[ gameObject ];
 		}
 		else
 		{
 			renderers = gameObject.GetComponentsInChildren<SpriteRenderer>();
-			dic.Add( gameObject, renderers );
+			dicRenderers.Add( gameObject, renderers );
 		}
 
 		foreach( var renderer in renderers )
@@ -33,7 +33,7 @@ public class SpriteFade : BaseFade
 
 	void OnDestroy()
 	{
-		dic.Remove( gameObject );
+		dicRenderers.Remove( gameObject );
 	}
 
 	protected override void SetAlpha( float alpha )
@@ -52,14 +52,14 @@ public class SpriteFade : BaseFade
 		}
 	}
 
-	public static void Fade( GameObject gameObject, bool v, Callback onComplete )
+	public static void Fade( GameObject gameObject, bool fadeIn, Callback onComplete )
 	{
-		StartFade<SpriteFade>( gameObject, v, DefaultDuration, onComplete );
+		StartFade<SpriteFade>( gameObject, fadeIn, DefaultDuration, onComplete );
 	}
 
-	public static void Fade( GameObject gameObject, bool v, float duration, Callback onComplete )
+	public static void Fade( GameObject gameObject, bool fadeIn, float duration, Callback onComplete )
 	{
-		StartFade<SpriteFade>( gameObject, v, duration, onComplete );
+		StartFade<SpriteFade>( gameObject, fadeIn, duration, onComplete );
 	}
 	
 	public static void Cancel( GameObject gameObject )

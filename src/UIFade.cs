@@ -21,14 +21,14 @@ public class UIFade : BaseFade {
 		canvasGroup.alpha = alpha;
 	}
 
-	static public void Fade(GameObject gameObject, bool v, Callback onComplete)
+	static public void Fade(GameObject gameObject, bool fadeIn, Callback onComplete)
 	{
-		StartFade<UIFade> (gameObject, v, DefaultDuration, onComplete);
+		StartFade<UIFade> (gameObject, fadeIn, DefaultDuration, onComplete);
 	}
 
-	static public void Fade(GameObject gameObject, bool v, float duration, Callback onComplete)
+	static public void Fade(GameObject gameObject, bool fadeIn, float duration, Callback onComplete)
 	{
-		StartFade<UIFade> (gameObject, v, duration, onComplete);
+		StartFade<UIFade> (gameObject, fadeIn, duration, onComplete);
 	}
 
 	static public void Cancel(GameObject gameObject)
