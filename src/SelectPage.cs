@@ -42,7 +42,7 @@ public class SelectPage : MonoBehaviour {
             listElement.Add(go);
 
             go.transform.SetParent(CharacterListRoot.transform);
-            go.transform.localScale = new Vector3(1, 1, 1);
+            go.transform.localScale = Vector3.one;
             go.SetActive(true);
             var c = go.GetComponent<SelectCharacterButton>();
 

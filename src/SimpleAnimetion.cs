@@ -119,7 +119,7 @@ public class SimpleAnimetion {
 
 	public static void LoopAnime( GameObject obj, AnimationClip clip, float speed ){
 		if ( !clip.legacy ){
-			clip = (AnimationClip) Object.Instantiate( clip );
+			clip = Object.Instantiate( clip );
 			clip.legacy = true;
 			if( clip.wrapMode != WrapMode.Loop && clip.wrapMode != WrapMode.PingPong ){
 				clip.wrapMode = WrapMode.Loop;

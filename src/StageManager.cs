@@ -312,7 +312,7 @@ public class StageManager : BaseUIPanelManager<StageManager, StagePhase> {
             StagePhase item = Instantiate(prefab);
             item.clone = true;
             item.transform.SetParent(PhaseRoot.transform);
-            item.transform.localScale = new Vector3(1,1,1);
+            item.transform.localScale = Vector3.one;
             item.SetActive(true);
             item.name = "clone"+index;
             index ++;

@@ -112,7 +112,7 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition;
-        public Vector3 localScale = new Vector3(1, 1, 1);
+        public Vector3 localScale = Vector3.one;
 
         public Transform parent => parentTransform;
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
