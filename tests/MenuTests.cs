@@ -1,5 +1,5 @@
-// Jobs 7-12, 14 and 15 of the plan: save and load, title, character select, gacha, ads after a
-// round, share, GoodAd, and the helpers the scenes use.
+// Tests of the game around its rounds as a user meets it: save and load, title, character select,
+// gacha, ads after a round, share, GoodAd, and the helpers the scenes use.
 using System;
 using System.Collections;
 using System.Collections.Generic;
